@@ -8,6 +8,8 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
+    const string Usage = "Commands: tap X Y, key NAME, wait SECONDS, click Script.Method [INT], show";
+
     public static void Main()
     {
         Boot();
@@ -39,20 +41,20 @@ public static class Program
         {
             case "":
                 break;
-            case "tap":
+            case "tap" when words.Length >= 3 && Number(words[1], out float x) && Number(words[2], out float y):
                 // Began this frame, Ended the next.
-                Vector2 point = new Vector2(Number(words[1]), Number(words[2]));
+                Vector2 point = new Vector2(x, y);
                 Host.Touch(point, TouchPhase.Began);
                 Host.Step();
                 Host.Touch(point, TouchPhase.Ended);
                 Host.Step();
                 break;
-            case "key":
-                Host.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+            case "key" when words.Length >= 2 && Enum.TryParse(words[1], out KeyCode key) && Enum.IsDefined(key):
+                Host.Press(key);
                 Host.Step();
                 break;
-            case "wait":
-                for (int frame = (int)Math.Round(Number(words[1]) / Host.FrameTime); frame > 0; frame--)
+            case "wait" when words.Length >= 2 && Number(words[1], out float seconds):
+                for (int frame = (int)Math.Round(seconds / Host.FrameTime); frame > 0; frame--)
                 {
                     Host.Step();
                 }
@@ -64,14 +66,14 @@ public static class Program
                 Console.Write(Host.Screen());
                 break;
             default:
-                Console.WriteLine("Commands: tap X Y, key NAME, wait SECONDS, click Script.Method [INT], show");
+                Console.WriteLine(Usage);
                 break;
         }
     }
 
-    static float Number(string word)
+    static bool Number(string word, out float number)
     {
-        return float.Parse(word, CultureInfo.InvariantCulture);
+        return float.TryParse(word, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number);
     }
 
     /// <summary>
@@ -80,7 +82,13 @@ public static class Program
     /// </summary>
     static void Click(string[] words)
     {
-        string[] names = words[1].Split('.');
+        string[] names = words.Length > 1 ? words[1].Split('.') : new string[0];
+        int number = 0;
+        if (names.Length < 2 || names[0] == "" || (words.Length > 2 && !int.TryParse(words[2], out number)))
+        {
+            Console.WriteLine(Usage);
+            return;
+        }
         Type script = typeof(SceneController).Assembly.GetType(names[0]);
         UnityEngine.Object target = script == null ? null : UnityEngine.Object.FindObjectOfType(script);
         if (target == null)
@@ -88,7 +96,14 @@ public static class Program
             Console.WriteLine("No active " + names[0]);
             return;
         }
-        object[] arguments = words.Length > 2 ? new object[] { int.Parse(words[2]) } : null;
-        script.GetMethod(names[1]).Invoke(target, BindingFlags.DoNotWrapExceptions, null, arguments, null);
+        // Only a public method that takes the words given: none, or one int.
+        MethodInfo method = script.GetMethod(names[1], words.Length > 2 ? new[] { typeof(int) } : Type.EmptyTypes);
+        if (method == null)
+        {
+            Console.WriteLine(Usage);
+            return;
+        }
+        object[] arguments = words.Length > 2 ? new object[] { number } : null;
+        method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, arguments, null);
     }
 }

@@ -93,8 +93,12 @@ public static class Scenes
         sound.timeEndsNoise = new AudioClip("time end");
         sound.collectIngredientNoise = new AudioClip("collect");
         sound.winningNoise = new AudioClip("winning");
+        sound.newCustomerNoise = new AudioClip("new customer");
         sound.obstacleCollisionNoise = new AudioClip("obstacle bump");
+        sound.applauseNoise = new AudioClip("applause");
         sound.clockTickNoise = new AudioClip("clock tick");
+        sound.blobFullNoise = new AudioClip("blob full");
+        sound.cantCookNoise = new AudioClip("can't cook");
         sound.buttonPressNoise = new AudioClip("button press");
 
         ScoreController score = Make("Score", 0f, 0f).AddComponent<ScoreController>();

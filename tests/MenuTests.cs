@@ -39,6 +39,19 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void BadLinesPrintTheUsageAndAnIndexOutsideTheBuildLoadsNothing()
+    {
+        Play("click SceneController.Bogus", "tap 3", "wait x", "key Enter", "click SceneController.LoadLevelSelectScene x",
+            "click SceneController.LoadLevelSelectScene", "wait 0.6", "click LevelSceneController.MoveToLevelScene");
+        Assert.Equal(6, Printed("Commands: tap X Y, key NAME, wait SECONDS, click Script.Method [INT], show"));
+        Assert.Equal(7, Scene);
+        Play("click LevelSceneController.MoveToLevelScene 9", "wait 0.1");
+        Assert.Equal(1, Printed("Error: scene 9 can't be loaded, it is not in the build"));
+        Assert.Equal(7, Scene);
+        Assert.NotNull(Find<LevelSceneController>());
+    }
+
+    [Fact]
     public void NavigationLoadsEachSceneHalfASecondLaterEvenWhilePaused()
     {
         string[] buttons = { "LoadCreditsScene", "LoadMainScene", "LoadLevelSelectScene" };
