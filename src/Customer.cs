@@ -86,7 +86,10 @@ public class Customer : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        currentTime += Time.deltaTime;
+        // The clock stops once a dish is served, so anger cannot replace the serve feedback.
+        if (m_servedDish == null) {
+            currentTime += Time.deltaTime;
+        }
 
 
         // Being angry only changes the look and text, and the customer still waits until

@@ -135,15 +135,14 @@ public class CustomerGeneratorController : MonoBehaviour
 
                 } 
                 
-                 
+                // Counts ordinary customers only, so a special spawn skips no list entry.
+                currentCustomerIndex ++;
                    
             }
 
             generatedCustomer.GetComponent<Customer>().SetCustomerIndex(index);
             currentCustomersList[index] = generatedCustomer;
             willSpawn = false;
-            // Also counts special customers, so a special spawn skips one list entry.
-            currentCustomerIndex ++;
         }
     }
 

@@ -91,10 +91,9 @@ public class DishGenerator : MonoBehaviour
         var sortedDishIngredients = dishIngredients.OrderBy(str => str);        
 
         // check if they contain the same element
-        if (sortedIngredients.Except(sortedDishIngredients).Any() == false && sortedDishIngredients.Except(sortedIngredients).Any() == false )  
+        if (sortedIngredients.SequenceEqual(sortedDishIngredients))  
         {
-            // `Except` ignores duplicates, so with equal counts ["a","a","b"] matches
-            // ["a","b","b"].
+            // Sorted lists compared item by item, so ["a","a","b"] does not match ["a","b","b"].
             isTheSame = true;
         }
         

@@ -57,9 +57,12 @@ public class Enemy_Eat : MonoBehaviour
             direction.Normalize();
 
             if (isEating) {
-                // Cancels the eat timer, so the ingredient stays caught but this critter never
-                // marks it eaten.
+                // Cancels the eat timer and lets go of the ingredient, unless it is gone already.
                 StopAllCoroutines();
+                if (target) {
+                    target.GetComponent<Ingredient>().isCaught = false;
+                }
+                isEating = false;
             }
 
             rb2D.velocity = direction * runSpeed;

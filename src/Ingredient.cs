@@ -52,7 +52,7 @@ public class Ingredient : MonoBehaviour
 
         Vector2 currentVelocity = rb2D.velocity;
 
-        if (currentVelocity.sqrMagnitude > maxSpeed) {
+        if (currentVelocity.sqrMagnitude > maxSpeed * maxSpeed) {
             currentVelocity = Vector2.ClampMagnitude(currentVelocity, maxSpeed);
             rb2D.velocity = currentVelocity;
         }

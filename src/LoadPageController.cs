@@ -45,6 +45,14 @@ public class LoadPageController : MonoBehaviour
     }
 
     public void InitialLoadPage() {
+        // pause button
+        m_pauseButton.enabled = false;
+
+        // Time is paused even with no sprites, and `FinishLoading` sets it back to 1. The pause
+        // button stays disabled until then. Both come first, since `FinishLoading` ends at once
+        // when it has nothing to wait for.
+        Time.timeScale = 0.0f;
+
         // If there is no sprite, close it
         if (m_displaySprites.Count == 0) {
             StartCoroutine("FinishLoading");
@@ -57,12 +65,6 @@ public class LoadPageController : MonoBehaviour
             
         }
 
-        // pause button
-        m_pauseButton.enabled = false;
-
-        // Time is paused even with no sprites, and `FinishLoading` sets it back to 1. The pause
-        // button stays disabled until then.
-        Time.timeScale = 0.0f;
         Debug.Log("after initial load page");
     }
 

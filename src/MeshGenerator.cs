@@ -89,7 +89,8 @@ public class MeshGenerator : MonoBehaviour
                 // the top; with 4 rim vertices: (0,r), (r,0), (0,-r), (-r,0).
                 m_Vertices[i] = Quaternion.AngleAxis(m_AngleBetweenVertices * (i - 1), Vector3.back) * cursorPosition;
                 m_Vertices2D[i - 1] = m_Vertices[i - 1];
-                GameObject blobNode = Instantiate(m_BlobNode, m_Vertices[i], Quaternion.identity, transform);
+                // The vertex is local to this body, so the node spawns offset from its position.
+                GameObject blobNode = Instantiate(m_BlobNode, transform.position + m_Vertices[i], Quaternion.identity, transform);
                 blobNode.transform.SetParent(gameObject.transform);
                 // The UV maps the vertex direction onto the circle inscribed in the texture:
                 // normalised, halved, then shifted by 0.5, so (0,r) becomes (0.5,1).
@@ -130,10 +131,9 @@ public class MeshGenerator : MonoBehaviour
     {
         for (int i = 1; i < m_NumOfVertices; i++)
         {
-            // Relies on each node holding at least three SpringJoint2D components; AddSpringJoints
-            // gives every node five or more.
+            // Every spring of the node, its four corners and its neighbours, takes the current values.
             SpringJoint2D[] sj = m_blobNodes[i].GetComponents<SpringJoint2D>();
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < sj.Length; j++)
             {
                 sj[j].dampingRatio = m_blobNodeDampingRatio;
                 sj[j].frequency = m_blobNodeFrequency;

@@ -60,8 +60,9 @@ public class PlayerCharacterController : MonoBehaviour
 
     }
 
-    // Update is called once per frame
-    void Update()
+    // FixedUpdate is called once per physics step, so forces and impulses add up per step and
+    // not per rendered frame
+    void FixedUpdate()
     {
         // Skips steering while time is paused or slowed, such as during story pages at `timeScale`
         // 0.

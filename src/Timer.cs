@@ -81,7 +81,10 @@ public class Timer : MonoBehaviour {
         // Once timeScale is 0 the delta is 0, so currentTime stays where it crossed zero, usually
         // slightly negative.
         currentTime -= Time.deltaTime;
-        timeText.text = GetTimeInFormat();
+        // Once time is out the clock keeps showing "Time out!!!".
+        if (!m_isAboutToEnd) {
+            timeText.text = GetTimeInFormat();
+        }
 
         // The flag makes InitiateEndOfLevel run exactly once.
         if (currentTime <= 0 && !m_isAboutToEnd) {

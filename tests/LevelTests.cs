@@ -45,6 +45,14 @@ public class LevelTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.True(pages.m_pauseButton.enabled);
         Assert.False(pages.m_dialogueImage.gameObject.activeSelf);
+
+        // No pages and no wait: time runs and the pause button works at once.
+        pages.m_displaySprites.Clear();
+        pages.m_waitSeconds = 0f;
+        pages.InitialLoadPage();
+        Host.Step();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(pages.m_pauseButton.enabled);
     }
 
     [Fact]
@@ -52,11 +60,13 @@ public class LevelTests : GameTest
     {
         EnterLevel(1);
         Rigidbody2D body = Player.GetComponent<Rigidbody2D>();
+        PlayerCharacterController controller = Player.GetComponent<PlayerCharacterController>();
         float fastest = 0f;
         Play("tap 3 0");
         Assert.True(WaitUntil(() =>
         {
-            fastest = Math.Max(fastest, body.velocity.magnitude);
+            // The speed as clamped in the physics step; the step's own thrust comes after it.
+            fastest = Math.Max(fastest, controller.m_CurrentSpeed);
             return (Player.transform.position - new Vector3(3f, 0f, 0f)).magnitude < 0.2f && body.velocity.magnitude < 0.3f;
         }, 4f));
         Assert.InRange(fastest, 4.5f, 5.01f);
@@ -137,6 +147,20 @@ public class LevelTests : GameTest
             }
         }
         Assert.True(Player.transform.position.x > 6f);
+
+        // A blob away from the origin builds its rim round itself.
+        GameObject other = new GameObject("Blob");
+        other.transform.position = new Vector3(-5f, 3f, 0f);
+        other.AddComponent<Rigidbody2D>();
+        other.AddComponent<Renderer>();
+        MeshGenerator shape = other.AddComponent<MeshGenerator>();
+        shape.m_NumOfOutsideVertices = 8;
+        shape.m_BlobNode = blob.m_BlobNode;
+        shape.m_leftEyePrefab = blob.m_leftEyePrefab;
+        shape.m_rightEyePrefab = blob.m_rightEyePrefab;
+        shape.m_mouthPrefab = blob.m_mouthPrefab;
+        Host.Step();
+        Assert.All(shape.GetBlobNodes().Skip(1), node => Assert.Equal(shape.m_Radius, (node.transform.position - other.transform.position).magnitude, 2));
     }
 
     [Fact]
