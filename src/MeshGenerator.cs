@@ -207,7 +207,7 @@ public class MeshGenerator : MonoBehaviour
             // Within the blob, there is a square sqring, connecting to the 4 points in the square corners
             float halfInnerBlobBox = m_innerBlobBoxDimensions * 0.5f;
             // Add spring joint to top left corner
-            SpringJoint2D spStickBLtoTL = m_blobNodes[i].AddComponent<SpringJoint2D>() as SpringJoint2D;
+            SpringJoint2D spStickBLtoTL = m_blobNodes[i].AddComponent<SpringJoint2D>();
             // connectedAnchor is in the connected body's local space, so the corners move and
             // rotate with the body.
             spStickBLtoTL.connectedBody = GetComponent<Rigidbody2D>();
@@ -221,7 +221,7 @@ public class MeshGenerator : MonoBehaviour
             spStickBLtoTL.enableCollision = true;
 
             // Add spring joint to top right corner
-            SpringJoint2D spStickBLtoTR = m_blobNodes[i].AddComponent<SpringJoint2D>() as SpringJoint2D;
+            SpringJoint2D spStickBLtoTR = m_blobNodes[i].AddComponent<SpringJoint2D>();
             spStickBLtoTR.connectedBody = GetComponent<Rigidbody2D>();
             Vector3 topRightLocalPos = new Vector3(halfInnerBlobBox, halfInnerBlobBox, 0);
             spStickBLtoTR.connectedAnchor = topRightLocalPos;
@@ -230,7 +230,7 @@ public class MeshGenerator : MonoBehaviour
             spStickBLtoTR.frequency = m_blobNodeFrequency;
 
             // Add spring joint to bottom left corner
-            SpringJoint2D spStickBLtoBL = m_blobNodes[i].AddComponent<SpringJoint2D>() as SpringJoint2D;
+            SpringJoint2D spStickBLtoBL = m_blobNodes[i].AddComponent<SpringJoint2D>();
             spStickBLtoBL.connectedBody = GetComponent<Rigidbody2D>();
             Vector3 bottomLeftLocalPos = new Vector3(-halfInnerBlobBox, -halfInnerBlobBox, 0);
             spStickBLtoBL.connectedAnchor = bottomLeftLocalPos;
@@ -239,7 +239,7 @@ public class MeshGenerator : MonoBehaviour
             spStickBLtoBL.frequency = m_blobNodeFrequency;
 
             // Add spring joint to bottom right corner
-            SpringJoint2D spStickBLtoBR = m_blobNodes[i].AddComponent<SpringJoint2D>() as SpringJoint2D;
+            SpringJoint2D spStickBLtoBR = m_blobNodes[i].AddComponent<SpringJoint2D>();
             spStickBLtoBR.connectedBody = GetComponent<Rigidbody2D>();
             Vector3 bottomRightLocalPos = new Vector3(halfInnerBlobBox, -halfInnerBlobBox, 0);
             spStickBLtoBR.connectedAnchor = bottomRightLocalPos;
@@ -255,7 +255,7 @@ public class MeshGenerator : MonoBehaviour
             {
                 if (otherIndex == m_NumOfVertices)
                 {
-                    SpringJoint2D spStickBl = m_blobNodes[i].AddComponent<SpringJoint2D>() as SpringJoint2D;
+                    SpringJoint2D spStickBl = m_blobNodes[i].AddComponent<SpringJoint2D>();
                     spStickBl.connectedBody = m_blobNodes[1].GetComponent<Rigidbody2D>();
                     float distancebl = (m_blobNodes[1].transform.position - m_blobNodes[i].transform.position).magnitude;
                     spStickBl.distance = distancebl;
@@ -266,7 +266,7 @@ public class MeshGenerator : MonoBehaviour
             }
             else
             {
-                SpringJoint2D spStick = m_blobNodes[i].AddComponent<SpringJoint2D>() as SpringJoint2D;
+                SpringJoint2D spStick = m_blobNodes[i].AddComponent<SpringJoint2D>();
                 spStick.connectedBody = m_blobNodes[otherIndex].GetComponent<Rigidbody2D>();
                 float distance = (m_blobNodes[otherIndex].transform.position - m_blobNodes[i].transform.position).magnitude;
                 spStick.distance = distance;
@@ -277,7 +277,7 @@ public class MeshGenerator : MonoBehaviour
 
         // A second joint between node 1 and the last node, running the opposite way to the one
         // made in the loop.
-        SpringJoint2D spStickAL = m_blobNodes[1].AddComponent<SpringJoint2D>() as SpringJoint2D;
+        SpringJoint2D spStickAL = m_blobNodes[1].AddComponent<SpringJoint2D>();
         spStickAL.connectedBody = m_blobNodes[m_NumOfVertices - 1].GetComponent<Rigidbody2D>();
         float distanceAL = (m_blobNodes[1].transform.position - m_blobNodes[m_NumOfVertices - 1].transform.position).magnitude;
         spStickAL.distance = distanceAL;
@@ -304,7 +304,7 @@ public class MeshGenerator : MonoBehaviour
         m_mouth = Instantiate(m_mouthPrefab, transform.position + mouthLocalPos, Quaternion.identity, transform);
         m_mouth.transform.SetParent(gameObject.transform);
 
-        SpringJoint2D spStickBLtoLE = m_leftEye.AddComponent<SpringJoint2D>() as SpringJoint2D;
+        SpringJoint2D spStickBLtoLE = m_leftEye.AddComponent<SpringJoint2D>();
         spStickBLtoLE.connectedBody = GetComponent<Rigidbody2D>();
         spStickBLtoLE.connectedAnchor = leftEyeLocalPos;
         // A zero rest length pins each feature to its anchor; the small offsets in damping and
@@ -313,14 +313,14 @@ public class MeshGenerator : MonoBehaviour
         spStickBLtoLE.dampingRatio = m_faceDampingRatio - 0.1f;
         spStickBLtoLE.frequency = m_faceFrequency;
 
-        SpringJoint2D spStickBLtoRE = m_rightEye.AddComponent<SpringJoint2D>() as SpringJoint2D;
+        SpringJoint2D spStickBLtoRE = m_rightEye.AddComponent<SpringJoint2D>();
         spStickBLtoRE.connectedBody = GetComponent<Rigidbody2D>();
         spStickBLtoRE.connectedAnchor = rightEyeLocalPos;
         spStickBLtoRE.distance = 0;
         spStickBLtoRE.dampingRatio = m_faceDampingRatio;
         spStickBLtoRE.frequency = m_faceFrequency + 2;
 
-        SpringJoint2D spStickBLtoMT = m_mouth.AddComponent<SpringJoint2D>() as SpringJoint2D;
+        SpringJoint2D spStickBLtoMT = m_mouth.AddComponent<SpringJoint2D>();
         spStickBLtoMT.connectedBody = GetComponent<Rigidbody2D>();
         spStickBLtoMT.connectedAnchor = mouthLocalPos;
         spStickBLtoMT.distance = 0;

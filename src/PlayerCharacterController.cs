@@ -93,7 +93,7 @@ public class PlayerCharacterController : MonoBehaviour
         }
 
         // Setting up new force and amount of distance to goal position
-        Vector2 newThrust = (Vector2)m_transform.position;
+        Vector2 newThrust = m_transform.position;
         Vector2 difference = m_goalPosition - newThrust;
         float distance = difference.magnitude;
 
