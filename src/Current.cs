@@ -29,10 +29,10 @@ public class Current : MonoBehaviour
         {
             isActive = false;
             m_TimeToEndOfCurrent = duration;
-            Color skyColor = m_currentSprite.color;
+            Color currentColor = m_currentSprite.color;
             // Alpha 0.2 marks the idle phase, and the active branch below restores it to 1.
-            skyColor.a = 0.2f;
-            m_currentSprite.color = skyColor;
+            currentColor.a = 0.2f;
+            m_currentSprite.color = currentColor;
             return;
         }
 
@@ -46,9 +46,9 @@ public class Current : MonoBehaviour
         {
             isActive = true;
             m_TimeToNextCurrent = timeBetweenIntervals;
-            Color skyColor = m_currentSprite.color;
-            skyColor.a = 1;
-            m_currentSprite.color = skyColor;
+            Color currentColor = m_currentSprite.color;
+            currentColor.a = 1;
+            m_currentSprite.color = currentColor;
             return;
         }
     }

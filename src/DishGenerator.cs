@@ -55,7 +55,6 @@ public class DishGenerator : MonoBehaviour
     private Dish FindDishInRecipy(List<Dish> recipy, List<string> ingredients)
     {
 
-        int ingredientCount = ingredients.Count;
         Dish dish = null;
         for(int i = 0; i < recipy.Count; ++i)
         {

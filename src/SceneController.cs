@@ -21,7 +21,6 @@ public class SceneController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        int index = SceneManager.GetActiveScene().buildIndex;
         // if in game, the pause menu is turned off at the beginning
         if (m_PauseMenu)
         {
